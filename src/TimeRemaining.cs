@@ -1,0 +1,43 @@
+using System.Dynamic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TimeRemaining : MonoBehaviour
+{
+    public float timeSec;
+    private Text timeText;
+    private GameLogic gl;
+    private bool isOn;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        timeText = GetComponent<Text>();
+        gl = GameObject.Find("GameLogic").GetComponent<GameLogic>();
+        isOn = false;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (isOn)
+        {
+            timeSec -= Time.deltaTime;
+
+            // TimeSpan prints "00:mm:ss", so Substring(3) drops the hours part; 125.7 seconds
+            // shows "02:05".
+            timeText.text = new System.TimeSpan(0, (int)(timeSec / 60), (int)timeSec % 60).ToString().Substring(3);
+            // This check repeats every frame while the timer stays on, so EverythingExplode is
+            // called again each frame after time runs out.
+            if(timeSec < 0)
+            {
+                gl.EverythingExplode();
+            }
+        }
+    }
+
+    public void IsOn()
+    {
+        isOn = true;
+    }
+}
