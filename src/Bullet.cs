@@ -13,14 +13,13 @@ public class Bullet : MonoBehaviour
     private float tempCoolDown;
 
     /// <summary>
-    /// The gun's angle is an int passed straight to Mathf.Cos and Mathf.Sin, which take radians.
+    /// The target lies one unit from the start along the gun's angle, in degrees.
     /// </summary>
     void Start()
     {
         tempCoolDown = cooldownDeath;
         angle = prefabGun.GetComponent<SoldierGun>().angle;
-        // The target's y is built from transform.position.x, not y.
-        target = new Vector3(transform.position.x + Mathf.Cos(angle), transform.position.x + Mathf.Sin(angle), 0);
+        target = new Vector3(transform.position.x + Mathf.Cos(angle * Mathf.Deg2Rad), transform.position.y + Mathf.Sin(angle * Mathf.Deg2Rad), 0);
 
     }
 

@@ -43,9 +43,8 @@ public class Drone : MonoBehaviour
         {
             if (!modeHorizontal)
             {
-                // tempRange counts down by degreesPerSecond; with the default negative value it
-                // grows instead and never reaches zero unless range starts at or below zero.
-                tempRange -= degreesPerSecond * Time.deltaTime;
+                // tempRange counts down by the size of the angle turned, whatever its sign.
+                tempRange -= Mathf.Abs(degreesPerSecond * Time.deltaTime);
                 if (tempRange <= 0)
                 {
                     tempRange = range;

@@ -27,11 +27,11 @@ public class TimeRemaining : MonoBehaviour
             // TimeSpan prints "00:mm:ss", so Substring(3) drops the hours part; 125.7 seconds
             // shows "02:05".
             timeText.text = new System.TimeSpan(0, (int)(timeSec / 60), (int)timeSec % 60).ToString().Substring(3);
-            // This check repeats every frame while the timer stays on, so EverythingExplode is
-            // called again each frame after time runs out.
+            // Once time runs out the timer stops, so EverythingExplode runs once.
             if(timeSec < 0)
             {
                 gl.EverythingExplode();
+                isOn = false;
             }
         }
     }
