@@ -62,7 +62,7 @@ public static class Level
         drone.AddComponent<Animator>();
         var flight = drone.AddComponent<Drone>();
         flight.range = 90;
-        flight.speedHorizontal = 0.1f;
+        flight.speedHorizontal = 5;
         flight.centerViewPort = new Vector2(0.5f, 0.7f);
         flight.leftBoundViewPort = new Vector2(0.3f, 0.7f);
         flight.rightBoundViewPort = new Vector2(0.7f, 0.7f);

@@ -6,6 +6,7 @@ using UnityEngine;
 public class Bottom : MonoBehaviour
 {
     public bool isGrounded;
+    private int nbGrounds;
 
     void Start()
     {
@@ -21,8 +22,8 @@ public class Bottom : MonoBehaviour
     void OnTriggerEnter2D(Collider2D col)
     {
         if (col.tag.Equals("Ground") || col.tag.Equals("Player")){
-            // A single flag, not a count: leaving one surface clears it even while still touching
-            // another.
+            // Surfaces are counted, so leaving one keeps the flag while another is still touched.
+            nbGrounds++;
             isGrounded = true;
         }
     }
@@ -31,7 +32,8 @@ public class Bottom : MonoBehaviour
     {
         if (col.tag.Equals("Ground") || col.tag.Equals("Player"))
         {
-            isGrounded = false;
+            nbGrounds--;
+            isGrounded = nbGrounds > 0;
         }
     }
 }

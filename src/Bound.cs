@@ -3,6 +3,7 @@ using UnityEngine;
 public class Bound : MonoBehaviour
 {
     public bool isBounded;
+    private int nbBounds;
 
     // Start is called before the first frame update
     void Start()
@@ -20,19 +21,20 @@ public class Bound : MonoBehaviour
     {
         if (col.tag.Equals("Ground") || col.tag.Equals("Player"))
         {
+            nbBounds++;
             isBounded = true;
         }
     }
 
     /// <summary>
-    /// Any exit from a Ground or Player collider clears the flag, even while another one still
-    /// overlaps.
+    /// The flag clears when the last overlapping Ground or Player collider leaves.
     /// </summary>
     private void OnTriggerExit2D(Collider2D col)
     {
         if (col.tag.Equals("Ground") || col.tag.Equals("Player"))
         {
-            isBounded = false;
+            nbBounds--;
+            isBounded = nbBounds > 0;
         }
     }
 }

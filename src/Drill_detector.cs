@@ -38,10 +38,8 @@ public class Drill_detector : MonoBehaviour
     {
         if (col.tag.Equals("Player"))
         {
-            // Cleared on any exit, even while another player is still inside; nbPlayerDetected is
-            // the reliable value.
-            playerDetected = false;
             nbPlayerDetected--;
+            playerDetected = nbPlayerDetected > 0;
             if (nbPlayerDetected == 0)
             {
                 anim.SetBool("playerInRadius", false);

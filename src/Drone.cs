@@ -77,8 +77,8 @@ public class Drone : MonoBehaviour
                 rightBound = new Vector3(boundRight.x,boundRight.y, transform.position.z);
                 leftBound = new Vector3(boundLeft.x,boundLeft.y, transform.position.z);
 
-                // speedHorizontal is a distance per frame, not per second.
-                transform.position = Vector3.MoveTowards(transform.position, direction == 1 ? rightBound : leftBound, speedHorizontal);
+                // speedHorizontal is a distance per second.
+                transform.position = Vector3.MoveTowards(transform.position, direction == 1 ? rightBound : leftBound, speedHorizontal * Time.deltaTime);
                 // Within 0.3 units counts as arrival, which reverses the direction and counts one
                 // leg.
                 if ((transform.position - (direction == 1 ? rightBound : leftBound)).magnitude < 0.3f)

@@ -19,9 +19,9 @@ public class FollowPlayer : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Offset added to a player's world x; because it is taken once at Start from the starting
-        // camera position, it is a world value, not a relative one.
-        oneQuartInWorldPosX = Camera.main.ViewportToWorldPoint(new Vector3(1 - limitScreenMove, 0, 0)).x;
+        // Offset added to a player's world x, relative to the camera, so that the player stays on
+        // limitScreenMove wherever the camera starts.
+        oneQuartInWorldPosX = Camera.main.ViewportToWorldPoint(new Vector3(1 - limitScreenMove, 0, 0)).x - transform.position.x;
         // These two Y values are computed but not read by Update.
         oneQuartInWorldPosYMax = Camera.main.ViewportToWorldPoint(new Vector3(0, 1 - limitScreenMoveYMax, 0)).y;
         oneQuartInWorldPosYMin = Camera.main.ViewportToWorldPoint(new Vector3(0, 1 - limitScreenMoveYMin, 0)).y;

@@ -84,7 +84,9 @@ public class Player : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (!isRespawning)
+        // A player dead for good (ReallyDead) has no control either, so it neither moves nor
+        // respawns.
+        if (!isRespawning && pc.enabled)
         {
             pc.ResolveMovement();
             // If a live player stays unseen for 2 s they are respawned into view, which also makes
@@ -119,20 +121,23 @@ public class Player : MonoBehaviour
             {
                 RotateTnT(pc.lookAtRight);
             }
-            // Truncates toward zero, so 0.9 s left shows "0".
-            compteur.text = ((int) tempCooldown).ToString();
+            // Truncates toward zero, so 0.9 s left shows "0"; a carrier the fuse has just killed
+            // shows nothing.
+            compteur.text = hasTnT ? ((int) tempCooldown).ToString() : string.Empty;
         }
     }
 
     /// <summary>
     /// Final death at game over: unlike Dead it ignores invincibility and clears isRespawning so
-    /// respawn timers won't bring the player back.
+    /// respawn timers won't bring the player back; the fuse stops, so it can't kill them again.
     /// </summary>
     internal void ReallyDead()
     {
         myAnim.SetTrigger("Dead");
         pc.enabled = false;
         isRespawning = false;
+        hasTnT = false;
+        compteur.text = string.Empty;
     }
 
     public void RotateTnT(bool lookAtRight)
@@ -146,11 +151,12 @@ public class Player : MonoBehaviour
 
     private void ResolveThrow()
     {
+        // A throw pressed without the TNT is dropped, so it doesn't throw the next one picked up.
+        pc.ResolveThrow();
         if (hasTnT)
         {
             myAudio.clip = yeah;
             myAudio.Play();
-            pc.ResolveThrow();
             tempCooldown = cooldownTnT;
             hasTnT = false;
             compteur.text = string.Empty;

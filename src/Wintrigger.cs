@@ -3,6 +3,8 @@ using UnityEngine;
 
 public class Wintrigger : MonoBehaviour
 {
+    private bool isExploding;
+
     // Start is called before the first frame update
     void Start()
     {
@@ -17,6 +19,7 @@ public class Wintrigger : MonoBehaviour
 
     public IEnumerator Final()
     {
+        isExploding = true;
         int i = 0;
         while (i < 10)
         {
@@ -26,13 +29,14 @@ public class Wintrigger : MonoBehaviour
             yield return new WaitForSeconds(.2f);
             i += 1;
         }
+        isExploding = false;
     }
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Any collider whose name begins with "Player" starts a new chain, even one already
+        // Any collider whose name begins with "Player" starts the chain, unless it is already
         // running.
-        if (collision.name.StartsWith("Player"))
+        if (collision.name.StartsWith("Player") && !isExploding)
         {
             StartCoroutine("Final");
         }

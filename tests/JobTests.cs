@@ -88,7 +88,12 @@ public class JobTests
         Send("Player1/Bottom", "OnTriggerExit2D", "Ground");
         Press("Jump1");
         Assert.Equal(300, Get<Rigidbody2D>("Player1").force.y);
-        Assert.Equal(new[] { "jump", "jump" }, Get<AudioSource>("Player1").played.Select(c => c.name));
+        Send("Player1/Bottom", "OnTriggerEnter2D", "Ground");
+        Send("Player1/Bottom", "OnTriggerEnter2D", "Player2");
+        Send("Player1/Bottom", "OnTriggerExit2D", "Player2");
+        Press("Jump1");
+        Assert.Equal(600, Get<Rigidbody2D>("Player1").force.y);
+        Assert.Equal(new[] { "jump", "jump", "jump" }, Get<AudioSource>("Player1").played.Select(c => c.name));
     }
 
     [Fact]
@@ -117,6 +122,8 @@ public class JobTests
     public void PickingUpTheTntPutsItInTheHandAsATriggerAndStartsTheFuse()
     {
         Press("Jump1");
+        Press("Throw1");
+        Run(1);
         Take("Player1");
         Transform tnt = Find("Tnt").transform;
         Assert.Same(Find("Player1").transform, tnt.parent);
@@ -211,6 +218,7 @@ public class JobTests
     {
         Get<TimeRemaining>("Time").timeSec = 1;
         Press("Jump1");
+        Take("Player1");
         Run(52);
         Assert.Equal("BoumTnT", Trigger("Tnt"));
         Assert.True(Get<Animator>("Tnt").enabled);
@@ -218,10 +226,15 @@ public class JobTests
         Assert.Equal("Dead", Trigger("Player2"));
         Assert.False(Get<Player>("Player1").isRespawning);
         Assert.False(Panel.activeSelf);
+        Find("Player1").SendMessage("FinishAnimDead");
+        Input.SetAxis("Horizontal1", 1);
         Run(110);
         Assert.True(Panel.activeSelf);
         Assert.Equal("00:00", Get<Text>("Time").text);
+        Run(250);
         Assert.Equal("Dead", Trigger("Player1"));
+        Assert.Equal(-100, At("Player1").x);
+        Assert.Equal("", Get<TextMesh>("Player1/Compteur").text);
     }
 
     [Fact]
