@@ -80,7 +80,6 @@ public class GameLogic : MonoBehaviour
         if (!has)
         {
             var list = players.Values.ToList();
-            var size = players.Count;
             return list[Random.Range(0, players.Count)].transform.position;
         }
         return iterator.Current.Value.transform.position;

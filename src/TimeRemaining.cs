@@ -1,4 +1,3 @@
-using System.Dynamic;
 using UnityEngine;
 using UnityEngine.UI;
 
